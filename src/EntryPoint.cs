@@ -66,24 +66,24 @@ namespace Plugin
                 .Enrich.WithProperty(nameof(Consts.SourceName), Consts.SourceName)
                 .Enrich.WithProperty(nameof(Consts.ReleaseVersion), Consts.ReleaseVersion)
                 .Enrich.WithProperty(nameof(Consts.ReleaseType), Consts.ReleaseType)
-                .WriteTo.Sentry(item =>
+                .WriteTo.Sentry(options =>
                 {
-                    item.Dsn = Consts.SentryDsn;
+                    options.Dsn = Consts.SentryDsn;
                     // Personal data is included in reports sent to Sentry.
-                    item.SendDefaultPii = true;
-                    item.StackTraceMode = StackTraceMode.Enhanced;
-                    item.MaxBreadcrumbs = 100;
-                    item.Environment = Consts.ReleaseType;
-                    item.Release = Consts.ReleaseVersion;
+                    options.SendDefaultPii = true;
+                    options.StackTraceMode = StackTraceMode.Enhanced;
+                    options.MaxBreadcrumbs = 100;
+                    options.Environment = Consts.ReleaseType;
+                    options.Release = Consts.ReleaseVersion;
                     // Information and above are kept as breadcrumbs; Warning and above become
                     // Sentry events.
-                    item.MinimumBreadcrumbLevel = LogEventLevel.Information;
-                    item.MinimumEventLevel = LogEventLevel.Warning;
-                    item.DefaultTags.Add(nameof(Consts.ProjectName), Consts.ProjectName);
-                    item.DefaultTags.Add(nameof(Consts.SourceName), Consts.SourceName);
-                    item.DefaultTags.Add(nameof(Consts.ReleaseVersion), Consts.ReleaseVersion);
-                    item.DefaultTags.Add(nameof(Consts.ReleaseType), Consts.ReleaseType);
-                    AddIikoTags(item);
+                    options.MinimumBreadcrumbLevel = LogEventLevel.Information;
+                    options.MinimumEventLevel = LogEventLevel.Warning;
+                    options.DefaultTags.Add(nameof(Consts.ProjectName), Consts.ProjectName);
+                    options.DefaultTags.Add(nameof(Consts.SourceName), Consts.SourceName);
+                    options.DefaultTags.Add(nameof(Consts.ReleaseVersion), Consts.ReleaseVersion);
+                    options.DefaultTags.Add(nameof(Consts.ReleaseType), Consts.ReleaseType);
+                    AddIikoTags(options);
                 })
                 .WriteTo.IikoSink()
                 .CreateLogger();
@@ -93,14 +93,14 @@ namespace Plugin
         /// Reads the terminal and restaurant from the host, so this needs PluginContext to be
         /// available. Any exception here fails the whole logger setup.
         /// </summary>
-        private static void AddIikoTags(SentrySerilogOptions item)
+        private static void AddIikoTags(SentrySerilogOptions options)
         {
             var terminal = PluginContext.Operations.GetHostTerminal();
-            item.DefaultTags.Add("TerminalId", terminal.Id.ToString());
-            item.DefaultTags.Add("TerminalName", terminal.Name);
+            options.DefaultTags.Add("TerminalId", terminal.Id.ToString());
+            options.DefaultTags.Add("TerminalName", terminal.Name);
             var restaurant = PluginContext.Operations.GetHostRestaurant();
-            item.DefaultTags.Add("RestaurantName", restaurant.Name);
-            item.DefaultTags.Add("DepartmentCode", restaurant.DepartmentCode);
+            options.DefaultTags.Add("RestaurantName", restaurant.Name);
+            options.DefaultTags.Add("DepartmentCode", restaurant.DepartmentCode);
         }
 
         public void Dispose()
